@@ -68,8 +68,8 @@ namespace HaulageMissions
         int oldGameTime = -3000000;
 
         /// <summary>
-        /// Starting trailer health, used as the baseline for the fragility damage. It is never
-        /// updated after this.
+        /// Trailer health at the last check, used as the baseline for the fragility damage. It is
+        /// taken from the job's trailer when it is made and moved after each adjustment.
         /// </summary>
         float OldHealth = 900;  //Just to be sure
 
@@ -427,7 +427,7 @@ namespace HaulageMissions
             Business biz27 = new Business();
             biz27.BusinessName = "Paletto Bay Sawmill";
             biz27.DropOffLoc = new Vector3(-583.8576F, 5320.161F, 72.03615F);
-            biz27.AcceptedGoods = new List<string>() { "Logs","Forlift" };
+            biz27.AcceptedGoods = new List<string>() { "Logs","ForkLift" };
             biz27.ProducedGoods = new List<string>() { };
             biz27.TrailerLocations = new List<TrailerLocation>() { };
             this.Businesses.Add(biz27);
@@ -792,7 +792,7 @@ namespace HaulageMissions
             biz62.BusinessName = "LS Marina";
             biz62.DropOffLoc = new Vector3(-406.3216F, -2641.772F, 7.87887F);
             biz62.AcceptedGoods = new List<string>() { "Medical", "Goods", "Food", "Electronics","Auto" };
-            biz62.ProducedGoods = new List<string>() { "Oil", "Clothes", "Electronics","Autos" };
+            biz62.ProducedGoods = new List<string>() { "Oil", "Clothes", "Electronics","Auto" };
             biz62.TrailerLocations = new List<TrailerLocation>{
                         new TrailerLocation(new Vector3(-384.0352F, -2738.49F, 8.255318F), 50.45129F),
                         new TrailerLocation(new Vector3(-431.2561F, -2713.508F, 8.224931F), 229.8686F),
@@ -855,7 +855,7 @@ namespace HaulageMissions
                     Interval = 10;
                     ShowJobs();
                 }
-                else { showFirst = false; ClearBlips(); }
+                else { showFirst = false; if (!OnJob) { ClearBlips(); } }
 
                 //
                 //  TRAILER STUFF GOES HERE
@@ -903,9 +903,8 @@ namespace HaulageMissions
                     Warning = 0;
                     if (TrailerAttached)
                     {
-                        // Trailer health is shown as a percentage by dividing by 9. This assumes a
-                        // maximum health of 900, which matches the starting value of OldHealth.
-                        float hey = CurrentJob.Trailer.Health / 9;
+                        // Trailer health is shown as a percentage of its MaxHealth.
+                        float hey = 100F * CurrentJob.Trailer.Health / CurrentJob.Trailer.MaxHealth;
                         Colour = Color.White;
                         if (hey < 100 && hey > 49.9) { Colour = Color.Yellow; }
                         if (hey < 50) { Colour = Color.Red; }
@@ -964,8 +963,8 @@ namespace HaulageMissions
                                 // The game has already taken (OldHealth - tHealth) off the
                                 // trailer. This takes a further fraction of that loss equal to the
                                 // cargo's fragility, so a load with 1.0 fragility loses health
-                                // twice as fast. OldHealth is never updated after this, so every
-                                // tick compares against the starting value of 900.
+                                // twice as fast. OldHealth then moves to the adjusted health, so
+                                // each loss is counted once.
                                 if (OldHealth > tHealth)
                                 {
                                     // Apply the fragility of the load
@@ -974,6 +973,7 @@ namespace HaulageMissions
                                     // is written back.
                                     CurrentJob.Trailer.Health = Convert.ToInt32(Math.Round(tHealth - damage));
                                     tHealth = CurrentJob.Trailer.Health;
+                                    OldHealth = tHealth;
                                 }
 
                                 // If you are at the destination
@@ -1249,6 +1249,7 @@ namespace HaulageMissions
             CurrentJob.Heading = Businesses[JobOffers[jobID].SourceBusinessID].TrailerLocations[rLoc].Heading;
             CurrentJob.DropOffLocation = Businesses[JobOffers[jobID].DestBusinessID].DropOffLoc;
             CurrentJob.Payment = JobOffers[jobID].Payment;
+            CurrentJob.Fragility = Goods[JobOffers[jobID].CargoID].Fragility;
 
             // Remove any car currently at the pickup location.
             Vehicle old = World.GetClosestVehicle(CurrentJob.PickupLocation, 3f);
@@ -1268,6 +1269,7 @@ namespace HaulageMissions
 
             // Create Trailer and Configure it.
             CurrentJob.Trailer = World.CreateVehicle(Goods[JobOffers[jobID].CargoID].Trailer, CurrentJob.PickupLocation, CurrentJob.Heading);
+            OldHealth = CurrentJob.Trailer.Health;
             CurrentJob.Trailer.AddBlip().Sprite = BlipSprite.GarbageTruck;
             CurrentJob.Trailer.CurrentBlip.ShowRoute = true;
 
@@ -1699,8 +1701,7 @@ namespace HaulageMissions
         // Clean up when the script unloads
         protected override void Dispose(bool A_0)
         {
-            // Only runs on an explicit dispose. If any of these is null the rest are skipped, and
-            // SpecialCargo3 is never deleted here.
+            // Only runs on an explicit dispose. If any of these is null the rest are skipped.
             if (A_0)
             {
                 try
@@ -1710,6 +1711,7 @@ namespace HaulageMissions
                     CurrentJob.Trailer.Delete();
                     SpecialCargo1.Delete();
                     SpecialCargo2.Delete();
+                    SpecialCargo3.Delete();
                 }
                 catch
                 {
