@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -43,14 +44,42 @@ namespace HaulageMissions.Tests
             return printed;
         }
 
-        /// <summary>Gets into a truck and opens the menu of the first contracts.</summary>
-        public string Offers() => Do("tick", "truck PACKER", "tick", "key ShiftKey", "tick");
+        /// <summary>Gets into a truck, then opens the menu of the contracts at the next tick.</summary>
+        public string Offers() => (Game.Player.Character.IsInVehicle() ? "" : Do("tick", "truck PACKER")) + Do("tick", "key ShiftKey", "tick");
 
-        /// <summary>The payments of the rows that the menu draws.</summary>
-        public int[] Pays() => Regex.Matches(Do("screen"), "text \"\\$(\\d+)\"").Cast<Match>().Select(m => int.Parse(m.Groups[1].Value)).ToArray();
+        /// <summary>The menu's rows as drawn: cargo, supplier, destination, $pay and colour.</summary>
+        public List<string[]> Rows() =>
+            Regex.Matches(Do("screen"), "text \"([^\"]*)\" at [\\d.]+,(0\\.[4-9][\\d]*) colour (\\S+)").Cast<Match>()
+                .GroupBy(m => m.Groups[2].Value, m => m.Groups)
+                .Select(row => row.Select(g => g[1].Value).Concat(new[] { row.First()[3].Value }).ToArray()).ToList();
 
-        /// <summary>Takes the offer in the given row of the first contracts.</summary>
-        public string Take(int row) => Offers() + Do(Enumerable.Repeat("key NumPad2", row).Concat(new[] { "key NumPad5", "tick" }).ToArray());
+        /// <summary>The row drawn in yellow.</summary>
+        public string[] Highlighted() => Rows().Single(row => row[4] == "255,255,0");
+
+        public int[] Pays() => Rows().Select(row => int.Parse(row[3].TrimStart('$'))).ToArray();
+
+        /// <summary>Opens the menu and highlights a contract for the cargo (null: the first), waiting for new ones until it comes.</summary>
+        public string Show(string cargo)
+        {
+            string printed = Offers();
+            for (int batch = 0; batch < 30; batch++)
+            {
+                int row = Rows().FindIndex(r => cargo == null || r[0] == cargo);
+                if (row >= 0) { return printed + Do(Enumerable.Repeat("key NumPad2", row).Concat(new[] { "tick" }).ToArray()); }
+                printed += Do("key ShiftKey", "tick 18750") + Offers();
+            }
+            throw new InvalidOperationException(cargo + " was not offered");
+        }
+
+        /// <summary>Takes a contract for the cargo.</summary>
+        public string Take(string cargo) => Show(cargo) + Do("key NumPad5", "tick");
+
+        /// <summary>Unloads the script as the host does at quit.</summary>
+        public string Unload()
+        {
+            host.Unload();
+            return Do();
+        }
 
         /// <summary>The job's trailer: the newest vehicle that is not loaded on another.</summary>
         public static Vehicle Trailer => StandIn.Vehicles.Last(v => v.AttachedTo == null);
