@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Text.RegularExpressions;
 using GTA;
 using Xunit;
 
@@ -8,8 +7,6 @@ namespace HaulageMissions.Tests
     /// <summary>One test for each job in shared/JOBS.md, played through the host.</summary>
     public class JobTests
     {
-        static Vehicle Truck => Game.Player.Character.CurrentVehicle;
-
         [Fact]
         public void Load()
         {
@@ -92,7 +89,7 @@ namespace HaulageMissions.Tests
             Session game = new Session();
             game.Take("Packaged Goods");
             Assert.Contains("help: Press ~INPUT_VEH_HEADLIGHT~ to Attach Trailer", game.Couple());
-            Assert.Equal(Session.Trailer, Truck.Trailer);
+            Assert.Equal(Session.Trailer, Session.Truck.Trailer);
             Assert.DoesNotContain(StandIn.Blips, b => b.Vehicle != null);
             Assert.True(Session.Destination.ShowRoute);
             string screen = game.Do("screen");
@@ -125,7 +122,7 @@ namespace HaulageMissions.Tests
         {
             Session game = new Session();
             game.Show("Packaged Goods");
-            int pay = game.Pays()[game.Rows().FindIndex(r => r[4] == "255,255,0")];
+            int pay = int.Parse(game.Highlighted()[3].TrimStart('$'));
             game.Do("key NumPad5", "tick");
             game.Couple();
             string printed = game.Deliver();

@@ -9,8 +9,6 @@ namespace HaulageMissions.Tests
     /// <summary>The rules that the jobs rest on.</summary>
     public class RuleTests
     {
-        static Vehicle Truck => Game.Player.Character.CurrentVehicle;
-
         [Fact]
         public void KeysComeFromTheIniOrTheirDefaults()
         {
@@ -61,9 +59,9 @@ namespace HaulageMissions.Tests
             string turned = game.Do(Session.Goto(p, trailer.Heading + 75), "control 74", "tick", "tick");
             string far = game.Do(Session.Goto(new Vector3(p.X + 13, p.Y, p.Z), trailer.Heading), "control 74", "tick", "tick");
             Assert.DoesNotContain("Attach Trailer", turned + far);
-            Assert.Null(Truck.Trailer);
+            Assert.Null(Session.Truck.Trailer);
             game.Do(Session.Goto(new Vector3(p.X + 12, p.Y, p.Z), trailer.Heading + 65), "control 74", "tick", "tick");
-            Assert.Equal(trailer, Truck.Trailer);
+            Assert.Equal(trailer, Session.Truck.Trailer);
         }
 
         [Fact]

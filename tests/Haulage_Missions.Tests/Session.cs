@@ -81,6 +81,8 @@ namespace HaulageMissions.Tests
             return Do();
         }
 
+        public static Vehicle Truck => Game.Player.Character.CurrentVehicle;
+
         /// <summary>The job's trailer: the newest vehicle that is not loaded on another.</summary>
         public static Vehicle Trailer => StandIn.Vehicles.Last(v => v.AttachedTo == null);
 
