@@ -869,7 +869,7 @@ namespace HaulageMissions
                     if (vehicle.IsInRangeOf(tPos, 13))
                     {
                         // and if you are aligned with the trailer
-                        if ((vehicle.Heading > tHead - 70) && (vehicle.Heading < tHead + 70)) // give as much leeway as possible
+                        if (Math.Abs((vehicle.Heading - tHead + 540) % 360 - 180) < 70) // give as much leeway as possible
                         {
                             // Returns this result on the HelpText bar
                             GTAV_Functions.GTAVFunctions.DisplayHelpTextThisFrame("Press ~INPUT_VEH_HEADLIGHT~ to Attach Trailer");

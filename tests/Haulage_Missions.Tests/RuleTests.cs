@@ -60,6 +60,10 @@ namespace HaulageMissions.Tests
             string far = game.Do(Session.Goto(new Vector3(p.X + 13, p.Y, p.Z), trailer.Heading), "control 74", "tick", "tick");
             Assert.DoesNotContain("Attach Trailer", turned + far);
             Assert.Null(Session.Truck.Trailer);
+            // Lined up across north: the trailer at 4.27, the truck 5 degrees below it.
+            game.Do(Session.Goto(p, 360 + trailer.Heading - 5), "control 74", "tick", "tick");
+            Assert.Equal(trailer, Session.Truck.Trailer);
+            game.Do("detach", "tick");
             game.Do(Session.Goto(new Vector3(p.X + 12, p.Y, p.Z), trailer.Heading + 65), "control 74", "tick", "tick");
             Assert.Equal(trailer, Session.Truck.Trailer);
         }
