@@ -1170,6 +1170,7 @@ namespace HaulageMissions
                 // cargo below are not released.
                 Supplier.Remove();
                 Destination.Remove();
+                CurrentJob.Trailer.CurrentBlip.Remove();
                 CurrentJob.Trailer.MarkAsNoLongerNeeded();
                 SpecialCargo1.MarkAsNoLongerNeeded();
                 SpecialCargo2.MarkAsNoLongerNeeded();

@@ -145,7 +145,7 @@ namespace HaulageMissions.Tests
             Assert.DoesNotContain("Job Abandoned", printed);
             Assert.Contains("~h~Job Abandoned", game.Do("tick 150"));
             Assert.True(Session.Trailer.Released);
-            Assert.DoesNotContain(StandIn.Blips, b => b.Sprite == BlipSprite.Crosshair2);
+            Assert.Empty(StandIn.Blips);
         }
 
         [Fact]
