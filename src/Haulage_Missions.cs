@@ -904,11 +904,11 @@ namespace HaulageMissions
                     if (TrailerAttached)
                     {
                         // Trailer health is shown as a percentage of its MaxHealth.
-                        float hey = 100F * CurrentJob.Trailer.Health / CurrentJob.Trailer.MaxHealth;
+                        float cargoHealth = 100F * CurrentJob.Trailer.Health / CurrentJob.Trailer.MaxHealth;
                         Colour = Color.White;
-                        if (hey < 100 && hey > 49.9) { Colour = Color.Yellow; }
-                        if (hey < 50) { Colour = Color.Red; }
-                        GTAV_Functions.GTAVFunctions.DrawText("Cargo Health: " + string.Format("{0:0.0}", hey) + "%", 0.005F, 0.005F, Colour, 0.38F, false, GTA.Font.Pricedown);
+                        if (cargoHealth < 100 && cargoHealth > 49.9) { Colour = Color.Yellow; }
+                        if (cargoHealth < 50) { Colour = Color.Red; }
+                        GTAV_Functions.GTAVFunctions.DrawText("Cargo Health: " + string.Format("{0:0.0}", cargoHealth) + "%", 0.005F, 0.005F, Colour, 0.38F, false, GTA.Font.Pricedown);
                     }
                     // Only show marker if the truck and the dropoff are within 'X' units
                     if (TrailerAttached && World.GetDistance(vehicle.Position, CurrentJob.DropOffLocation) < 200)
@@ -1274,10 +1274,10 @@ namespace HaulageMissions
             CurrentJob.Trailer.AddBlip().Sprite = BlipSprite.GarbageTruck;
             CurrentJob.Trailer.CurrentBlip.ShowRoute = true;
 
-            int nLIvery = Goods[JobOffers[jobID].CargoID].Livery;
+            int livery = Goods[JobOffers[jobID].CargoID].Livery;
 
             // -1 means keep the default livery of the trailer model.
-            if (nLIvery > -1) { CurrentJob.Trailer.Livery = nLIvery; }
+            if (livery > -1) { CurrentJob.Trailer.Livery = livery; }
 
             GTAV_Functions.GTAVFunctions.SetBlipName(CurrentJob.Trailer.CurrentBlip, Goods[JobOffers[jobID].CargoID].Product);
 
@@ -1654,9 +1654,9 @@ namespace HaulageMissions
                 sw.WriteLine(newloc);
                 sw.Close();
             }
-            catch (Exception ex2)
+            catch (Exception ex)
             {
-                UI.Notify("Error: " + ex2.Message.ToString());
+                UI.Notify("Error: " + ex.Message.ToString());
             }
             finally
             {
@@ -1691,19 +1691,19 @@ namespace HaulageMissions
             GTA.UI.Notify(contents + "Haulage Errors Found");
             if (Alerts.Count > 0)
             {
-                foreach (string alertMSg in Alerts)
+                foreach (string alertMsg in Alerts)
                 {
-                    GTA.UI.Notify("~r~~h~ERROR\n~y~" + alertMSg);
+                    GTA.UI.Notify("~r~~h~ERROR\n~y~" + alertMsg);
                 }
             }
 
         }
 
         // Clean up when the script unloads
-        protected override void Dispose(bool A_0)
+        protected override void Dispose(bool disposing)
         {
             // Only runs on an explicit dispose. If any of these is null the rest are skipped.
-            if (A_0)
+            if (disposing)
             {
                 try
                 {
