@@ -1040,7 +1040,7 @@ namespace HaulageMissions
                         // create strings
                         string nText = "~w~Delivery Complete.\n~g~Payment: $" + CurrentJob.Payment;
                         if (Damage > 0) { nText = nText + "\n~r~" + Damage + "% Damage Costs: $" + penaltyAmount; }
-                        else { if (Bonus == 0) { Bonus = 1; }; bonusAmount = Convert.ToInt32((correctPayment * Bonus) /100); }
+                        else { if (Bonus == 0) { Bonus = 1; }; bonusAmount = (correctPayment * Bonus) /100; }
 
                         GTAV_Functions.GTAVFunctions.Notify(nText, "~b~Dispatch", "~h~Job Done", GTAV_Functions.CHAR.NOTSET, GTAV_Functions.IconType.FESTIVE_TREE, true, true);
 
@@ -1055,7 +1055,7 @@ namespace HaulageMissions
                         // Give out bonus with coin noises.
                         if (bonusAmount > 0)
                         {
-                            nText = "~y~" + Bonus.ToString() + "% Bonus for Perfect Delivery\n$" + bonusAmount;
+                            nText = "~y~" + Bonus + "% Bonus for Perfect Delivery\n$" + bonusAmount;
                             GTAV_Functions.GTAVFunctions.Notify(nText, "~b~Dispatch", "~h~Bonus", GTAV_Functions.CHAR.NOTSET, GTAV_Functions.IconType.FESTIVE_SURPRISE, true, true);
                             // Bonus is increased after it has been paid. The rate grows by one
                             // point for every perfect delivery in a row.
@@ -1224,9 +1224,7 @@ namespace HaulageMissions
         /// </summary>
         void AcceptJob(int jobID)
         {
-            string infoText;
-
-            infoText = "~g~Cargo: ~y~" + Goods[JobOffers[jobID].CargoID].Product;
+            string infoText = "~g~Cargo: ~y~" + Goods[JobOffers[jobID].CargoID].Product;
             infoText = infoText + "\n~g~From: ~y~" + Businesses[JobOffers[jobID].SourceBusinessID].BusinessName;
             infoText = infoText + "\n~g~To: ~y~" + Businesses[JobOffers[jobID].DestBusinessID].BusinessName;
             infoText = infoText + "\n~g~Pay: ~y~$" + JobOffers[jobID].Payment;
@@ -1656,7 +1654,7 @@ namespace HaulageMissions
             }
             catch (Exception ex)
             {
-                UI.Notify("Error: " + ex.Message.ToString());
+                UI.Notify("Error: " + ex.Message);
             }
             finally
             {
